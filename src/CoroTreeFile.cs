@@ -183,14 +183,13 @@ namespace Mesh
              string tmpName = seg.segmentName + "_1";
              
              // center point of the children plus original end pos
-             DoublePoint3D center = seg.pArray[seg.pArray.Length - 1];
+             DoublePoint3D center = new DoublePoint3D(seg.pArray[seg.pArray.Length - 1]);
              // Averages the parent end point with the start points of every child except the
              // first, giving Count points in all for the division below.
              for (int j=1; j<childIndices.Count; j++) {
                 center.Add(coroTree[childIndices[j]].pArray[0]);
              }
-             // DoublePoint3D is used as in the loop above; if it is a reference type, the parent's
-             // last sample is changed in place.
+             // center is a copy, so the parent's last sample keeps its position.
              center.Scale(1.0/childIndices.Count);
    
              DoublePoint3D[] tmpPArray = {center};

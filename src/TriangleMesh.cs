@@ -91,14 +91,16 @@ namespace Mesh
                 resetAll();
                 foreach (int i in mesh.VertexIndexSet.getIndexSet())
                 {
-                    vertexSet.put(i, mesh.getVertex(i));
+                    vertexSet.put(i, new DoublePoint3D(mesh.getVertex(i)));
                 }
 
-                // The triangle objects themselves are shared with the source mesh, so flipping or
-                // relabelling one affects both meshes.
+                // The copy gets its own triangle objects, so flipping or relabelling one leaves the
+                // source mesh as it is.
                 foreach (DictionaryEntry entry in mesh.triangleTable)
                 {
-                    triangleTable.Add((IndexedVertexTriangle)entry.Key, (IndexedVertexTriangle)entry.Value);
+                    IndexedVertexTriangle t = (IndexedVertexTriangle)entry.Key;
+                    IndexedVertexTriangle copy = new IndexedVertexTriangle(t.VertexIndices[0], t.VertexIndices[1], t.VertexIndices[2], t.Label, t.nrInFile);
+                    triangleTable.Add(copy, copy);
                 }
             }
             else
@@ -121,6 +123,7 @@ namespace Mesh
         /// </summary>
         /// <param name="portalMesh">mesh serialized as <see cref="TriangleMeshPortal"/></param>
         public TriangleMesh(Interfaces.TriangleMeshPortal portalMesh)
+            : this()
         {
             // Each portal row holds four ints: three vertex indices followed by a label. A row
             // shorter than four throws IndexOutOfRangeException.
@@ -136,8 +139,7 @@ namespace Mesh
                 labels[i] = trianglesWithLabels[i][3];
             }
 
-            // The vertex set is assigned before addTriangles because resetAll is never run by this
-            // constructor. Without it triangleTable stays null and addTriangles fails.
+            // The portal's vertices replace the empty vertex set that resetAll made.
             this.vertexSet = new IndexedVertexSet(portalMesh.Vertices);
 
             addTriangles(triangles, labels);
@@ -544,7 +546,7 @@ namespace Mesh
         /// <returns>null if there are two references to file numbers, else sorted list</returns>
         public List<IndexedVertexTriangle> getFileSortedTriangles()
         {
-            Hashtable table = new Hashtable();
+            SortedList<int, IndexedVertexTriangle> table = new SortedList<int, IndexedVertexTriangle>();
 
             foreach (DictionaryEntry entry in this.triangleTable)
             {
@@ -560,13 +562,8 @@ namespace Mesh
                 table.Add(t.nrInFile, t);
             }
 
-            List<IndexedVertexTriangle> returnList = new List<IndexedVertexTriangle>();
-            foreach (DictionaryEntry reverseEntry in table)
-            {
-                // Inserting at the front reverses the Hashtable's enumeration order. Ascending
-                // order by file number is not guaranteed by Hashtable and is not checked here.
-                returnList.Insert(0, (IndexedVertexTriangle)reverseEntry.Value);
-            }
+            // The SortedList keeps the triangles in ascending order of their file number.
+            List<IndexedVertexTriangle> returnList = new List<IndexedVertexTriangle>(table.Values);
             return returnList;
         }
 
@@ -613,8 +610,11 @@ namespace Mesh
         }
         public void removeVertex(int index)
         {
-            // Triangles that still reference this index are neither removed nor invalidated, so
-            // later vertex lookups for them depend on IndexedVertexSet.
+            // The triangles connected to the vertex are removed with it.
+            foreach (IndexedVertexTriangle triang in this.getConnectedTriangles(index))
+            {
+                this.removeTriangle(triang);
+            }
             vertexSet.remove(index);
         }
 
