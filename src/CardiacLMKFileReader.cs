@@ -43,7 +43,7 @@ namespace Mesh
       FileInfo infile = new FileInfo(fileName);
 	   // Lines starting with '#' are skipped; the first other line is the header, whose second
 	   // tab-separated field is the entry count.
-	   TextReader reader = infile.OpenText();
+	   using TextReader reader = infile.OpenText();
 	   
 	   // skip comment lines
 	   string lineString;

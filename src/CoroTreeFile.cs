@@ -20,7 +20,7 @@ namespace Mesh
        List<CoronarySegment> corSegments = new List<CoronarySegment>();
        
       FileInfo infile = new FileInfo (pflhLineCollectionFileName);
-	   TextReader reader = infile.OpenText();
+	   using TextReader reader = infile.OpenText();
 
      string lineString;
      while ((lineString = reader.ReadLine()) != null) {

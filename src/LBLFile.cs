@@ -18,7 +18,7 @@ namespace Mesh
       public static string[][] readLabels(string fileName)
       {
          FileInfo infile = new FileInfo(fileName);
-         TextReader reader = infile.OpenText();
+         using TextReader reader = infile.OpenText();
 		
          string lineString;
          // read all other lines

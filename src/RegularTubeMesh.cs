@@ -131,8 +131,8 @@ namespace Mesh
         }
 
         /// <summary>
-        /// The loop checks only rings already stored, so a mismatched new ring is not rejected
-        /// here. It is then indexed by nrPointsPerRing and can throw out of range.
+        /// The stored rings and then the new ring are checked against nrPointsPerRing, so a
+        /// mismatched new ring is rejected before it is stored.
         /// </summary>
         public void addRingIndices(List<int> ringIndexList, bool generateTriangles)
         {
@@ -146,6 +146,10 @@ namespace Mesh
                 {
                     throw new Exception("rings have different number of vertices");
                 }
+            }
+            if (nrPointsPerRing >= 0 && nrPointsPerRing != ringIndexList.Count)
+            {
+                throw new Exception("rings have different number of vertices");
             }
             ringVertexIndicesLists.Add(ringIndexList);
             // The first ring has no predecessor, so no triangles are built. nrPointsPerRing then

@@ -102,6 +102,7 @@ namespace Mesh
                     IndexedVertexTriangle copy = new IndexedVertexTriangle(t.VertexIndices[0], t.VertexIndices[1], t.VertexIndices[2], t.Label, t.nrInFile);
                     triangleTable.Add(copy, copy);
                 }
+                triangMaxNrInFile = mesh.triangMaxNrInFile;
             }
             else
                 throw new NotImplementedException("Shallow copying is not implemented");
@@ -775,9 +776,9 @@ namespace Mesh
                     t = new IndexedVertexTriangle(indices[i * 3], indices[(1 + i * 3)], indices[(2 + i * 3)]);
                 }
 
-                // File numbers restart at 0 on each call, so adding to a non-empty mesh can
-                // duplicate numbers; getFileSortedTriangles then returns null.
-                t.setNrInFile(i);
+                // File numbers continue after the largest one in the mesh, so they stay unique.
+                triangMaxNrInFile++;
+                t.setNrInFile(triangMaxNrInFile);
                 triangleTable.Add(t, t);
             }
         }
@@ -814,11 +815,13 @@ namespace Mesh
                     DoubleVector3D centroid = new DoubleVector3D(this.getVertex(index));
                     List<int> neighbourIndices = this.getNeighbourVerticesIndices(index);
                     int divisor = neighbourIndices.Count;
-                    // A vertex with no neighbours divides by zero, so its position becomes NaN;
-                    // only a console message is written.
+                    // A vertex with no neighbours counts as its own neighbour, so it stays where
+                    // it is; a console message is written.
                     if (neighbourIndices.Count == 0)
                     {
                         Console.WriteLine("Problem");
+                        neighbourIndices.Add(index);
+                        divisor = 1;
                     }
                     DoubleVector3D neighbourPos = new DoubleVector3D(0, 0, 0);
                     foreach (int neighbInd in neighbourIndices)
@@ -852,6 +855,8 @@ namespace Mesh
                     if (neighbourIndices.Count == 0)
                     {
                         Console.WriteLine("Problem");
+                        neighbourIndices.Add(index);
+                        divisor = 1;
                     }
                     DoubleVector3D neighbourPos = new DoubleVector3D(0, 0, 0);
                     foreach (int neighbInd in neighbourIndices)

@@ -91,24 +91,26 @@ namespace Mesh
             double vec2Length = vec2.Length();
 
             // The outer loop bound is the edge length rounded up, in mesh units; the half-voxel
-            // step then covers it.
+            // step then covers it, and samples beyond the edge are held at its end, so p2 is
+            // sampled and nothing past it.
             int nrSteps2 = (int)Math.Ceiling(vec2Length);
 
             for (double lengthOfVec2 = 0; lengthOfVec2 <= nrSteps2; lengthOfVec2 += 0.5 * this.minResolution)
             {
                 // Rows shrink linearly toward p2, sampling the triangle rather than the
                 // parallelogram. Example: vec1 length 4, vec2 length 2, at 1 along vec2 the row is
-                // 2 long.
-                int nrSteps1 = (int)Math.Ceiling(vec1Length * (vec2Length - lengthOfVec2) / vec2Length);
+                // 2 long. Samples beyond the row are held at its end, on the edge p1-p2.
+                double rowLength = vec2Length > 0 ? vec1Length * (vec2Length - Math.Min(lengthOfVec2, vec2Length)) / vec2Length : vec1Length;
+                int nrSteps1 = (int)Math.Ceiling(rowLength);
 
                 for (double lengthOfVec1 = 0; lengthOfVec1 <= nrSteps1; lengthOfVec1 += 0.5 * this.minResolution)
                 {
                     DoublePoint3D point = new DoublePoint3D(p0);
                     DoubleVector3D vecVec1 = new DoubleVector3D(vec1);
-                    // A zero-length edge divides by zero here and produces NaN sample points.
-                    vecVec1.Scale((float)(lengthOfVec1 / vec1Length));
+                    // A zero-length edge adds nothing, so no division by zero gives NaN points.
+                    vecVec1.Scale(vec1Length > 0 ? (float)(Math.Min(lengthOfVec1, rowLength) / vec1Length) : 0);
                     DoubleVector3D vecVec2 = new DoubleVector3D(vec2);
-                    vecVec2.Scale((float)(lengthOfVec2 / vec2Length));
+                    vecVec2.Scale(vec2Length > 0 ? (float)(Math.Min(lengthOfVec2, vec2Length) / vec2Length) : 0);
                     point.Add(vecVec1);
                     point.Add(vecVec2);
 
@@ -170,15 +172,16 @@ namespace Mesh
 
             for (double lengthOfVec2 = 0; lengthOfVec2 <= nrSteps2; lengthOfVec2 += 0.5 * this.minResolution)
             {
-                int nrSteps1 = (int)Math.Ceiling(vec1Length * (vec2Length - lengthOfVec2) / vec2Length);
+                double rowLength = vec2Length > 0 ? vec1Length * (vec2Length - Math.Min(lengthOfVec2, vec2Length)) / vec2Length : vec1Length;
+                int nrSteps1 = (int)Math.Ceiling(rowLength);
 
                 for (double lengthOfVec1 = 0; lengthOfVec1 <= nrSteps1; lengthOfVec1 += 0.5 * this.minResolution)
                 {
                     DoublePoint3D point = new DoublePoint3D(p0);
                     DoubleVector3D vecVec1 = new DoubleVector3D(vec1);
-                    vecVec1.Scale((float)(lengthOfVec1 / vec1Length));
+                    vecVec1.Scale(vec1Length > 0 ? (float)(Math.Min(lengthOfVec1, rowLength) / vec1Length) : 0);
                     DoubleVector3D vecVec2 = new DoubleVector3D(vec2);
-                    vecVec2.Scale((float)(lengthOfVec2 / vec2Length));
+                    vecVec2.Scale(vec2Length > 0 ? (float)(Math.Min(lengthOfVec2, vec2Length) / vec2Length) : 0);
                     point.Add(vecVec1);
                     point.Add(vecVec2);
 

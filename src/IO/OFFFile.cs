@@ -13,13 +13,13 @@ namespace Mesh.IO
         /// <summary>
         /// Reads the vertex and polygon counts, then that many lines of each. Fields must be
         /// separated by single spaces; repeated spaces give empty tokens and parsing fails. The
-        /// reader is never closed.
+        /// reader is closed when the method ends.
         /// </summary>
         public void readOFF(string fileName)
         {
             FileInfo file = new FileInfo(fileName);
 
-            TextReader tr = file.OpenText();
+            using TextReader tr = file.OpenText();
             int numberOfPoints = 0;
             int numberOfPolygons = 0;
             string t;

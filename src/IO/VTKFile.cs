@@ -50,7 +50,7 @@ namespace Mesh.IO {
       int numPolys = 0;
       bool isData = false;
       FileInfo inFile = new FileInfo(fileName);
-      TextReader text = inFile.OpenText();
+      using TextReader text = inFile.OpenText();
       string input;
       do {
         input = text.ReadLine();

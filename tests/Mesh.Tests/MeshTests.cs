@@ -74,6 +74,13 @@ namespace Mesh.Tests
             mesh.smoothMeshInPlace(1);
             TestHelpers.assertPoint(2.0 / 3, 2.0 / 3, 2.0 / 3, mesh.getVertex(0));
             TestHelpers.assertPoint(19.0 / 9, 7.0 / 9, 7.0 / 9, mesh.getVertex(1));
+
+            // a vertex that no triangle uses stays where it is
+            mesh = tetrahedron();
+            int lone = mesh.addVertex(new DoublePoint3D(7, 8, 9));
+            mesh.smoothMesh(1);
+            mesh.smoothMeshInPlace(1);
+            TestHelpers.assertPoint(7, 8, 9, mesh.getVertex(lone));
         }
 
         [Fact]
