@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using MathUtil;
 using Geometry;
-using Transformation = Geometry.Transform3D;
 
 using Mesh.IO;
 using Interfaces;
@@ -203,12 +202,12 @@ namespace Mesh
 
         public List<DoublePoint3D> getVertices()
         {
-            List<DoublePoint3D> Q = new List<DoublePoint3D>();
+            List<DoublePoint3D> vertices = new List<DoublePoint3D>();
             foreach (int idx in this.vertexSet.getIndexSet())
             {
-                Q.Add(vertexSet.get(idx));
+                vertices.Add(vertexSet.get(idx));
             }
-            return Q;
+            return vertices;
         }
         /// <summary>
         /// Method for adding triangles with the translation of indecies. Idea is that in order ot add triangles from external (serialized) source, we need
@@ -377,7 +376,7 @@ namespace Mesh
 
                 // Four ints per triangle: the count 3 followed by three indices. Example: 10
                 // triangles give 40.
-                int factor = 4 * this.getNrTriangles();
+                int numEdges = 4 * this.getNrTriangles();
 
                 counterTriang = 0;
                 int[] labels = null;
@@ -393,7 +392,7 @@ namespace Mesh
                     }                    
                 }
 
-                VTKFile.writeVTK(fileName, vertices, triangles, factor, labels);
+                VTKFile.writeVTK(fileName, vertices, triangles, numEdges, labels);
             }
         }
         public void loadMeshVtk(string fileName, Dictionary<int, int> nrTriangToLabelTable)
@@ -556,8 +555,7 @@ namespace Mesh
                 // getTriangles.
                 if (table.ContainsKey(t.nrInFile))
                 {
-                    List<IndexedVertexTriangle> list = null;
-                    return list;
+                    return null;
                 }
 
                 table.Add(t.nrInFile, t);
@@ -679,11 +677,9 @@ namespace Mesh
             // Edge nrEdge runs from vertex nrEdge to the next one, wrapping 2 to 0.
             DoublePoint3D v1 = this.getVertex(triang.VertexIndices[(nrEdge + 1) % 3]);
 
-            DoubleVector3D len = new DoubleVector3D(v0);
-            len.Sub(v1);
-            double retVal = len.Length();
-
-            return retVal;
+            DoubleVector3D edge = new DoubleVector3D(v0);
+            edge.Sub(v1);
+            return edge.Length();
         }
 
         public void createTopologyInfoFromTriangles()
