@@ -95,8 +95,6 @@ namespace Mesh
             throw new Exception("at least two contours needed for triangulation");
         }
         RegularTubeMesh mesh = new RegularTubeMesh();
-        // Discarded read of HostMesh; it is kept only for the side effect of the getter.
-        _ = mesh.HostMesh;
         int nrOfPoints = contourSet.getContour(0).getNrOfPoints();
         // All rings must have the same point count as the first contour because rings are joined
         // point by point.

@@ -223,7 +223,7 @@ namespace Mesh
 
 			foreach (int index in vertexTable.Keys) {
 
-					temp = (DoublePoint3D) vertexTable[index];
+					temp = vertexTable[index];
 					temp = transform.transform(temp);
 					transVertexTable.Add(index, temp);
 			}
@@ -244,7 +244,7 @@ namespace Mesh
 
 			foreach (int index in vertexTable.Keys) {
 
-					temp = (DoublePoint3D) vertexTable[index];
+					temp = vertexTable[index];
 					temp = transField.transform(temp);
 					transVertexTable.Add(index, temp);
 			}

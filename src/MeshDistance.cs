@@ -54,9 +54,8 @@ namespace Mesh
             int nrValues = 0;
             foreach (List<double> dlist in distances)
             {
-                foreach (double d in dlist)
+                foreach (double dist in dlist)
                 {
-                    double dist = (double)d;
                     sum += dist;
                     quadraticSum += (dist * dist);
                     if (dist < min)

@@ -25,7 +25,7 @@ namespace Mesh
             {
                 for (int j = 0; j <= nbrXSegments; j++)
                 {
-                    rectanglePoints[i][j] = new DoublePoint3D((float)(j*xSize), (float)(i*ySize), (float)0);
+                    rectanglePoints[i][j] = new DoublePoint3D((float)(j*xSize), (float)(i*ySize), 0);
                 }
             }
 

@@ -59,9 +59,8 @@ namespace Mesh
                 return false;
             }
             DoubleVector3D da = p1 - p0;
-            DoubleVector3D a = p0 - triangle[0];
 
-            double t = -(n * a);
+            double t = -(n * a0);
             double tb = n * da;
             // An edge parallel to the plane counts as intersecting only if it lies exactly in the
             // plane. Inside-triangle is not checked in that case.

@@ -50,7 +50,6 @@ namespace Mesh
             }
 
             DoublePoint3D matchedPoint = new DoublePoint3D(double.PositiveInfinity, double.PositiveInfinity, double.PositiveInfinity);
-            double toBeReturned = 0;
             // i runs 1..3 so i%3 visits edges 1, 2, 0 and i-1 is the previous edge. A point with
             // negative local y lies outside that edge.
             for (int i = 1; i < 4; i++)
@@ -90,7 +89,7 @@ namespace Mesh
             if (double.IsPositiveInfinity(matchedPoint.x) && double.IsPositiveInfinity(matchedPoint.y) && double.IsPositiveInfinity(matchedPoint.z))
             {
                 matchedPoint = new DoublePoint3D(pointInCoordSys[0]);
-                matchedPoint.z = toBeReturned;
+                matchedPoint.z = 0;
                 matchedPoint = coordSys[0].getTransformToWorld().transform(matchedPoint);
             }
             return new TriangleMatchedPoint(inPointWorldSystem, matchedPoint, triang, matchedPoint.Distance(inPointWorldSystem));
@@ -120,9 +119,7 @@ namespace Mesh
             DoubleVector3D zVec = new DoubleVector3D();
             zVec.Cross(xVec, yVec);
 
-            DoublePoint3D trans = v0;
-
-            MathUtil.CoordinateSystem returnSystem = new MathUtil.CoordinateSystem(trans,
+            MathUtil.CoordinateSystem returnSystem = new MathUtil.CoordinateSystem(v0,
                 new DoubleVector3D[3] { xVec, yVec, zVec });
 
 
