@@ -72,12 +72,12 @@ namespace Mesh
 
       DoubleVector3D cross = p0p1.Cross(p1p2);
 
-      // The vector runs from center to p1, not to p0; a negative dot product means the normal
+      // The vector runs from center to p1; a negative dot product means the normal
       // points toward the center, so the winding must be flipped.
-      DoubleVector3D centerP0 = new DoubleVector3D(p1);
-      centerP0.Sub(center);
+      DoubleVector3D centerP1 = new DoubleVector3D(p1);
+      centerP1.Sub(center);
 
-      if (centerP0.Dot(cross) < 0)
+      if (centerP1.Dot(cross) < 0)
          return true;
 
       return false;

@@ -255,8 +255,8 @@ namespace Mesh
        public IndexedEdgeCut cut(ReferencePlane plane, IndexedVertexSet vSet, double maxEdgeLength) {
           // If vertex 0 is farther from the plane than any edge can be long, the edge cannot reach
           // the plane.
-          double helpDistToPlane = plane.absoluteDistance(getVertex0(vSet));
-          if (helpDistToPlane > maxEdgeLength)
+          double distToPlane0 = plane.absoluteDistance(getVertex0(vSet));
+          if (distToPlane0 > maxEdgeLength)
              // in that case a cut can be excluded immediately!
              return null;
           bool onPlane0 = false;

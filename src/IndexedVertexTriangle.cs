@@ -200,9 +200,9 @@ namespace Mesh
          */
         public void flipOrientation() {
            // Swapping corners 1 and 2 reverses the winding, and with it the normal direction.
-           int newThird = vertexIndices[2];
+           int oldThird = vertexIndices[2];
            vertexIndices[2] = vertexIndices[1];
-           vertexIndices[1] = newThird;
+           vertexIndices[1] = oldThird;
         }
 
 	}

@@ -70,13 +70,13 @@ namespace Mesh
                 nrValues += dlist.Count;
             }
             double rmsd = Math.Sqrt(quadraticSum / nrValues);
-            double meanVar = sum / nrValues;
+            double mean = sum / nrValues;
             // Population standard deviation from sums: sqrt((Σd² - (Σd)²/n)/n). For distances 1
             // and 3: (10 - 16/2)/2 = 1, giving 1. Rounding can make the inner value slightly
             // negative, and Sqrt then returns NaN.
-            double var = Math.Sqrt((quadraticSum - (sum * sum) / nrValues) / nrValues);
+            double stdDev = Math.Sqrt((quadraticSum - (sum * sum) / nrValues) / nrValues);
 
-            double[] value = new double[5] { rmsd, meanVar, var, min, max };
+            double[] value = new double[5] { rmsd, mean, stdDev, min, max };
             return value;
         }
     }

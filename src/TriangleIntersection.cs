@@ -88,22 +88,22 @@ namespace Mesh
 
             DoublePoint3D p = p0 + t * da;
 
-            double e12 = e1 * e1;
-            double e22 = e1 * e2;
-            double e32 = e2 * e2;
+            double e1e1 = e1 * e1;
+            double e1e2 = e1 * e2;
+            double e2e2 = e2 * e2;
             DoubleVector3D ap = p - triangle[0];
             double ape1 = ap * e1;
             double ape2 = ap * e2;
             // Solves ap = ta*e1 + tb2*e2 by the normal equations; e is minus the Gram determinant.
             // The point is inside when ta, tb2 ≥ 0 and ta+tb2 ≤ 1, with edges included.
-            double e = e22 * e22 - e12 * e32;
-            double ta = (e22 * ape2 - e32 * ape1) / e;
+            double e = e1e2 * e1e2 - e1e1 * e2e2;
+            double ta = (e1e2 * ape2 - e2e2 * ape1) / e;
             if (ta < 0 || ta > 1)
             {
                 return false;
             }
 
-            double tb2 = (e22 * ape1 - e12 * ape2) / e;
+            double tb2 = (e1e2 * ape1 - e1e1 * ape2) / e;
             if (tb2 < 0 || ta + tb2 > 1)
             {
                 return false;
@@ -131,11 +131,11 @@ namespace Mesh
             DoubleVector3D xAxis = e1.Normalized();
             DoubleVector3D yAxis = e1.Cross(n).Normalized();
 
-            DoublePoint2D apex = new DoublePoint2D(0, 0);
-            DoublePoint2D bpex = new DoublePoint2D(e1 * xAxis, e1 * yAxis);
-            DoublePoint2D cpex = new DoublePoint2D(e2 * xAxis, e2 * yAxis);
-            DoublePoint2D ppex = new DoublePoint2D(ap * xAxis, ap * yAxis);
-            return isInsideTriangle2D(ppex, apex, bpex, cpex);
+            DoublePoint2D aProjected = new DoublePoint2D(0, 0);
+            DoublePoint2D bProjected = new DoublePoint2D(e1 * xAxis, e1 * yAxis);
+            DoublePoint2D cProjected = new DoublePoint2D(e2 * xAxis, e2 * yAxis);
+            DoublePoint2D pProjected = new DoublePoint2D(ap * xAxis, ap * yAxis);
+            return isInsideTriangle2D(pProjected, aProjected, bProjected, cProjected);
         }
 
         static double triangleSideSign(DoublePoint2D p1, DoublePoint2D p2, DoublePoint2D p3)

@@ -16,7 +16,7 @@ namespace Mesh
         {
             // An empty mesh returns null.
             double bestDist = double.MaxValue;
-            TriangleMatchedPoint curBuildMatch = null;
+            TriangleMatchedPoint bestMatch = null;
 
             foreach (IndexedVertexTriangle t in this.mesh.getTriangles())
             {
@@ -24,11 +24,11 @@ namespace Mesh
                 if (curMatch.Distance < bestDist)
                 {
                     bestDist = curMatch.Distance;
-                    curBuildMatch = curMatch;
+                    bestMatch = curMatch;
                 }
             }
 
-            return curBuildMatch;
+            return bestMatch;
         }
 
         public TriangleMatchedPoint getMatchedPoint(IndexedVertexTriangle triang, DoublePoint3D inPointWorldSystem)

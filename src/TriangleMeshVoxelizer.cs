@@ -95,24 +95,24 @@ namespace Mesh
             // sampled and nothing past it.
             int nrSteps2 = (int)Math.Ceiling(vec2Length);
 
-            for (double lengthOfVec2 = 0; lengthOfVec2 <= nrSteps2; lengthOfVec2 += 0.5 * this.minResolution)
+            for (double posOnVec2 = 0; posOnVec2 <= nrSteps2; posOnVec2 += 0.5 * this.minResolution)
             {
                 // Rows shrink linearly toward p2, sampling the triangle rather than the
                 // parallelogram. Example: vec1 length 4, vec2 length 2, at 1 along vec2 the row is
                 // 2 long. Samples beyond the row are held at its end, on the edge p1-p2.
-                double rowLength = vec2Length > 0 ? vec1Length * (vec2Length - Math.Min(lengthOfVec2, vec2Length)) / vec2Length : vec1Length;
+                double rowLength = vec2Length > 0 ? vec1Length * (vec2Length - Math.Min(posOnVec2, vec2Length)) / vec2Length : vec1Length;
                 int nrSteps1 = (int)Math.Ceiling(rowLength);
 
-                for (double lengthOfVec1 = 0; lengthOfVec1 <= nrSteps1; lengthOfVec1 += 0.5 * this.minResolution)
+                for (double posOnVec1 = 0; posOnVec1 <= nrSteps1; posOnVec1 += 0.5 * this.minResolution)
                 {
                     DoublePoint3D point = new DoublePoint3D(p0);
-                    DoubleVector3D vecVec1 = new DoubleVector3D(vec1);
+                    DoubleVector3D partOfVec1 = new DoubleVector3D(vec1);
                     // A zero-length edge adds nothing, so no division by zero gives NaN points.
-                    vecVec1.Scale(vec1Length > 0 ? (float)(Math.Min(lengthOfVec1, rowLength) / vec1Length) : 0);
-                    DoubleVector3D vecVec2 = new DoubleVector3D(vec2);
-                    vecVec2.Scale(vec2Length > 0 ? (float)(Math.Min(lengthOfVec2, vec2Length) / vec2Length) : 0);
-                    point.Add(vecVec1);
-                    point.Add(vecVec2);
+                    partOfVec1.Scale(vec1Length > 0 ? (float)(Math.Min(posOnVec1, rowLength) / vec1Length) : 0);
+                    DoubleVector3D partOfVec2 = new DoubleVector3D(vec2);
+                    partOfVec2.Scale(vec2Length > 0 ? (float)(Math.Min(posOnVec2, vec2Length) / vec2Length) : 0);
+                    point.Add(partOfVec1);
+                    point.Add(partOfVec2);
 
                     // Coordinates are taken as already in image space starting at zero; truncation
                     // toward zero places small negative values into voxel 0.
@@ -170,20 +170,20 @@ namespace Mesh
 
             int nrSteps2 = (int)Math.Ceiling(vec2Length);
 
-            for (double lengthOfVec2 = 0; lengthOfVec2 <= nrSteps2; lengthOfVec2 += 0.5 * this.minResolution)
+            for (double posOnVec2 = 0; posOnVec2 <= nrSteps2; posOnVec2 += 0.5 * this.minResolution)
             {
-                double rowLength = vec2Length > 0 ? vec1Length * (vec2Length - Math.Min(lengthOfVec2, vec2Length)) / vec2Length : vec1Length;
+                double rowLength = vec2Length > 0 ? vec1Length * (vec2Length - Math.Min(posOnVec2, vec2Length)) / vec2Length : vec1Length;
                 int nrSteps1 = (int)Math.Ceiling(rowLength);
 
-                for (double lengthOfVec1 = 0; lengthOfVec1 <= nrSteps1; lengthOfVec1 += 0.5 * this.minResolution)
+                for (double posOnVec1 = 0; posOnVec1 <= nrSteps1; posOnVec1 += 0.5 * this.minResolution)
                 {
                     DoublePoint3D point = new DoublePoint3D(p0);
-                    DoubleVector3D vecVec1 = new DoubleVector3D(vec1);
-                    vecVec1.Scale(vec1Length > 0 ? (float)(Math.Min(lengthOfVec1, rowLength) / vec1Length) : 0);
-                    DoubleVector3D vecVec2 = new DoubleVector3D(vec2);
-                    vecVec2.Scale(vec2Length > 0 ? (float)(Math.Min(lengthOfVec2, vec2Length) / vec2Length) : 0);
-                    point.Add(vecVec1);
-                    point.Add(vecVec2);
+                    DoubleVector3D partOfVec1 = new DoubleVector3D(vec1);
+                    partOfVec1.Scale(vec1Length > 0 ? (float)(Math.Min(posOnVec1, rowLength) / vec1Length) : 0);
+                    DoubleVector3D partOfVec2 = new DoubleVector3D(vec2);
+                    partOfVec2.Scale(vec2Length > 0 ? (float)(Math.Min(posOnVec2, vec2Length) / vec2Length) : 0);
+                    point.Add(partOfVec1);
+                    point.Add(partOfVec2);
 
                     int x = (int)(point.x / image.VoxelSizeX);
                     int y = (int)(point.y / image.VoxelSizeY);
