@@ -35,7 +35,7 @@ namespace Mesh
          string[] parts = lineString.Split(' ');
          // In a "newbranch" line, field 1 becomes the parent name and field 4 the segment name.
          int root = Convert.ToInt32(parts[1]);
-         int n = Convert.ToInt32(parts[4]);
+         int segmentNr = Convert.ToInt32(parts[4]);
 
          List<double> diameters = new List<double>();
          List<DoublePoint3D> pList = new List<DoublePoint3D>();
@@ -58,9 +58,9 @@ namespace Mesh
              }// else weird string
          }
          
-        // Numbers become names as strings, for example root 3 and n 7 give segment "7" with parent
-        // "3".
-        CoronarySegment seg = new CoronarySegment(n + "", root + "", pList.ToArray(), diameters.ToArray());
+        // Numbers become names as strings, for example root 3 and segmentNr 7 give segment "7"
+        // with parent "3".
+        CoronarySegment seg = new CoronarySegment(segmentNr + "", root + "", pList.ToArray(), diameters.ToArray());
         corSegments.Add(seg);
         // lineString is either null or a "newbranch" string
      }

@@ -174,7 +174,6 @@ namespace Mesh
                     hostMesh.addTriangle(it1);
                     lastRingPoint1 = lastRingIndexList[(i+1) % nrPointsPerRing];
                     int ringPoint2 = ringIndexList[(i+1) % nrPointsPerRing];
-                    ringPoint = ringIndexList[i];
                     IndexedVertexTriangle it2 = new IndexedVertexTriangle(lastRingPoint1, ringPoint2, ringPoint);
                     currentTriangleList.Add(it2);
                     hostMesh.addTriangle(it2);
