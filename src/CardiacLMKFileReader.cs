@@ -68,7 +68,6 @@ namespace Mesh
          
          landmarks.Add (name, relPos);
       }      
-	   reader.Close();
 	   
    }
    
